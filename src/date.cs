@@ -1,0 +1,34 @@
+using UnityEngine;
+using System;
+using UnityEngine.UI;
+
+class date : MonoBehaviour
+{
+    public static DateTime selectedDate = System.DateTime.Now;
+
+    public void selectdate()
+    {
+        AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+        {
+
+
+            new AndroidJavaObject("android.app.DatePickerDialog", activity, new DateCallback(), selectedDate.Year, selectedDate.Month - 1, selectedDate.Day).Call("show"); ;
+        }));
+    }
+    private class DateCallback : AndroidJavaProxy
+    {
+        public DateCallback() : base("android.app.DatePickerDialog$OnDateSetListener")
+        { }
+        void onDateSet(AndroidJavaObject view, int year, int monthOfYear, int dayOfMonth)
+        { 
+            date.selectedDate = new DateTime(year, monthOfYear + 1, dayOfMonth);
+            GameObject.Find("datetxt").GetComponent<Text>().text = selectedDate.ToString("dd-M-yyyy");
+            LORMETRO.Widgets.Table.history.trav = true;
+            LORMETRO.Widgets.Table.performance.trav = true;
+            LORMETRO.Widgets.Table.history.d = true;
+           LORMETRO.Widgets.Table.performance.d = true;
+            dashboard.chdate = true; }
+      
+    }
+}
