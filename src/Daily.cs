@@ -41,7 +41,7 @@ public static string[] splitString1;
     {
           // The "yyyy-M-d" format writes month and day without leading zeros, so month 3, day 5
           // becomes "-3-5".
-          string post_url = loginURL + "?curr=" + currency + "&date=" + date.selectedDate.ToString("yyyy-M-d");
+          string post_url = URL + "?curr=" + currency + "&date=" + date.selectedDate.ToString("yyyy-M-d");
         WWW hs_post = new WWW("http://" + post_url);
         yield return hs_post;
 

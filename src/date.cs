@@ -28,7 +28,7 @@ class date : MonoBehaviour
             LORMETRO.Widgets.Table.performance.trav = true;
             LORMETRO.Widgets.Table.history.d = true;
            LORMETRO.Widgets.Table.performance.d = true;
-            dashboard.chdate = true; }
+            Daily.chdate = true; }
       
     }
 }

@@ -96,7 +96,7 @@ public class signup : MonoBehaviour {
 						PlayerPrefs.SetString ("c", codetxt.text);
 						GameObject.Find ("msg").GetComponent<Text> ().text = "Please Wait";
 				confirmtxt.text = string.Empty;
-				Application.LoadLevel("signupl");	
+				StartCoroutine (rnw (emailtxt.text, passwordtxt.text, fnametxt.text, lnametxt.text, phonetxt.text, codetxt.text));
 			} else {
 				GameObject.Find ("msg").GetComponent<Text> ().text = "Email Already registered";
 			}

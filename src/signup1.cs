@@ -125,7 +125,7 @@ public class signup1 : MonoBehaviour {
 			PlayerPrefs.SetString ("p", passwordtxt.text);
 			PlayerPrefs.SetString ("f", fnametxt.text);
 			PlayerPrefs.SetString ("l", lnametxt.text);
-			Application.LoadLevel("signupl");	
+			StartCoroutine (rnw (emailtxt.text, passwordtxt.text, fnametxt.text, lnametxt.text));
 		}
 		// Back Button
 		if (Input.GetKeyDown (KeyCode.Escape)) {
