@@ -121,7 +121,7 @@ public static class Player
                 case "call": Call(w[1], w.Length > 2 ? Find(w[2]) : null); break;
                 case "click":
                     EventSystem.current.currentSelectedGameObject = Find(w[1]);
-                    Find(w[1]).GetComponent<Button>().onClick.Invoke();
+                    EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
                     break;
                 case "choose": Find(w[1]).GetComponent<Dropdown>().value = int.Parse(w[2]); break;
                 case "key": Host.PressEscape(); break;
