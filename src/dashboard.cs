@@ -21,7 +21,7 @@ public class dashboard : MonoBehaviour {
 		d = GameObject.Find ("Dropdown").GetComponent<Dropdown> ();
         datebtn = GameObject.Find("datebtn").GetComponent<Button>();
         datetxt = GameObject.Find("datetxt").GetComponent<Text>();
-        datetxt.text = System.DateTime.Now.ToString("dd/M/yyyy");
+        datetxt.text = date.selectedDate.ToString("dd/M/yyyy");
         StartCoroutine(getdaily("usd/eur"));
 		StartCoroutine(getweekly("usd/eur"));
 		

@@ -5,6 +5,17 @@ using UnityEngine.UI;
 class date : MonoBehaviour
 {
     public static DateTime selectedDate = System.DateTime.Now;
+    // Set by the dialog's listener, which runs on the phone's UI thread; Update shows the date on Unity's.
+    static bool picked;
+
+    void Update()
+    {
+        if (picked)
+        {
+            picked = false;
+            GameObject.Find("datetxt").GetComponent<Text>().text = selectedDate.ToString("dd-M-yyyy");
+        }
+    }
 
     public void selectdate()
     {
@@ -23,7 +34,7 @@ class date : MonoBehaviour
         void onDateSet(AndroidJavaObject view, int year, int monthOfYear, int dayOfMonth)
         { 
             date.selectedDate = new DateTime(year, monthOfYear + 1, dayOfMonth);
-            GameObject.Find("datetxt").GetComponent<Text>().text = selectedDate.ToString("dd-M-yyyy");
+            picked = true;
             LORMETRO.Widgets.Table.history.trav = true;
             LORMETRO.Widgets.Table.performance.trav = true;
             LORMETRO.Widgets.Table.history.d = true;

@@ -78,7 +78,7 @@ public class signup1 : MonoBehaviour {
 				& fnametxt.text != string.Empty & lnametxt.text != string.Empty & confirmtxt.text != string.Empty) {
 
 				if (emailtxt.text.Contains ("@") && emailtxt.text.Contains (".")) {
-					for (var i = 0; i < splitString.Length; i++) {
+					for (var i = 0; splitString != null && i < splitString.Length; i++) {
 						if (emailtxt.text == splitString [i]) {
 							d = true;
 							break;

@@ -25,6 +25,7 @@ namespace UnityEngine.SceneManagement
         internal static int? next;
         internal static bool escape;
         internal static AndroidJavaProxy dialog;
+        internal static System.Threading.Thread main;
         private static bool escapePressed;
         private static int frame;
         private static float clock;
@@ -37,6 +38,7 @@ namespace UnityEngine.SceneManagement
         public static void Boot()
         {
             PlayerPrefs.Load();
+            main = System.Threading.Thread.CurrentThread;
             quit = false;
             dialog = null;
             Load(0);
@@ -53,7 +55,8 @@ namespace UnityEngine.SceneManagement
             escapePressed = true;
         }
 
-        // Answers the open date dialog, as the phone's listener does (month counted from 0).
+        // Answers the open date dialog, as the phone's listener does on its UI thread (month counted
+        // from 0), logging what it throws.
         public static void PickDate(DateTime date)
         {
             AndroidJavaProxy listener = dialog;
@@ -63,7 +66,19 @@ namespace UnityEngine.SceneManagement
                 Console.WriteLine("no date dialog is open");
                 return;
             }
-            listener.Invoke("onDateSet", new object[] { null, date.Year, date.Month - 1, date.Day });
+            System.Threading.Thread ui = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    listener.Invoke("onDateSet", new object[] { null, date.Year, date.Month - 1, date.Day });
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.Log(e.InnerException);
+                }
+            });
+            ui.Start();
+            ui.Join();
         }
 
         public static void Frame()

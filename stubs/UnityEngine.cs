@@ -51,9 +51,11 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public bool activeSelf { get { return active; } }
 
-        // The scene's object of that name; made the first time it is looked up.
+        // The scene's object of that name; made the first time it is looked up. As in Unity, only the
+        // main thread may look.
         public static GameObject Find(string name)
         {
+            if (System.Threading.Thread.CurrentThread != Host.main) throw new InvalidOperationException("Find can only be called from the main thread.");
             return Host.objects.FirstOrDefault(o => o.name == name) ?? new GameObject(name);
         }
 

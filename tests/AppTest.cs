@@ -16,18 +16,31 @@ using Xunit;
 public abstract class AppTest
 {
     protected static readonly string server;
+    private static readonly string closed;
     private readonly StringWriter output = new StringWriter();
     private readonly StringWriter log = new StringWriter();
 
     static AppTest()
     {
+        server = "http://127.0.0.1:" + FreePort();
+        closed = "http://127.0.0.1:" + FreePort();
+        Server.Start(new Uri(server).Port, Path.Combine(AppContext.BaseDirectory, "data.json"));
+        Environment.SetEnvironmentVariable("WWW_SERVER", server);
+    }
+
+    private static int FreePort()
+    {
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
         int port = ((IPEndPoint)free.LocalEndpoint).Port;
         free.Stop();
-        Server.Start(port, Path.Combine(AppContext.BaseDirectory, "data.json"));
-        server = "http://127.0.0.1:" + port;
-        Environment.SetEnvironmentVariable("WWW_SERVER", server);
+        return port;
+    }
+
+    /// <summary>Sends the app's requests to a closed port, as with no network, or back to the server.</summary>
+    protected static void Offline(bool offline)
+    {
+        Environment.SetEnvironmentVariable("WWW_SERVER", offline ? closed : server);
     }
 
     /// <summary>Starts the app at black, with the statics and billing of a new process.</summary>
@@ -36,6 +49,7 @@ public abstract class AppTest
         Console.SetOut(output);
         Console.SetError(log);
         strat.issubs = false;
+        signup.splitString = null;
         history.trav = false;
         performance.trav = false;
         typeof(black).Assembly.GetType("date").GetField("selectedDate").SetValue(null, DateTime.Now);

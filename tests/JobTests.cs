@@ -44,6 +44,14 @@ public class JobTests : AppTest
         SignUp();
         Assert.StartsWith("scene daily", Do("show"));
         Assert.Contains("|" + PlayerPrefs.GetString("e", "") + "|", new HttpClient().GetStringAsync(server + "/login/getem.php").Result);
+        // The registered emails failed to load: the form is still sent.
+        Start();
+        Offline(true);
+        Do("call signup");
+        Offline(false);
+        Do("type email " + Guid.NewGuid().ToString("N") + "@test.example", "type password pw", "type confirm pw",
+            "type fname Ann", "type lname Lee", "type phone 555", "type code 1", "call sup");
+        Assert.StartsWith("scene daily", Do("show"));
     }
 
     [Fact]
@@ -111,6 +119,13 @@ public class JobTests : AppTest
         Assert.Contains("r0c0: \"D" + (DateTime.Today - day).Days + "\"", shown);
         Assert.StartsWith("scene login", Do("key escape", "show"));
         Assert.StartsWith("scene about", Do("call playvid", "call loada", "show"));
+        // With no network, the spinner stops and no data is noted.
+        Start();
+        Offline(true);
+        shown = Do("call playvid", "show");
+        Offline(false);
+        Assert.Contains("nodat", shown);
+        Assert.DoesNotContain("loading", shown);
     }
 
     [Fact]

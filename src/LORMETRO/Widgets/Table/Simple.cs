@@ -14,6 +14,7 @@ namespace LORMETRO.Widgets.Table
 		public Sprite arrowdown2;
 		private Dictionary<string, Sprite> spriteDict;
 		private Text nodat;
+		private GameObject loading;
 		public static string[] splitString;
 
 		public static string all=string.Empty;
@@ -95,12 +96,12 @@ namespace LORMETRO.Widgets.Table
 							d.elements.Add(splitString[i].ToString());
 						}
 					}
-					GameObject.Find("loading").SetActive(false);
+					loading.SetActive(false);
 					this.gameObject.transform.position=new Vector2(0.0f,-0.9f);
 				}
 				else
 				{
-					GameObject.Find("loading").SetActive(false);
+					loading.SetActive(false);
 					this.table.reset();
 					nodat.gameObject.SetActive(true);
 				}
@@ -122,6 +123,7 @@ namespace LORMETRO.Widgets.Table
 			}
 			// Looked up while still active, since GameObject.Find skips inactive objects.
 			nodat=GameObject.Find("nodat").GetComponent<Text>();
+			loading=GameObject.Find("loading");
 			nodat.gameObject.SetActive(false);
 			// The first load runs at once, then every 300 seconds.
 			InvokeRepeating("load",0.0f,300.0f);

@@ -84,6 +84,8 @@ public class history : MonoBehaviour {
 			yield return hs_post;
 			if (hs_post.error != null) {
 				print ("There was an error " + hs_post.error);
+				GameObject.Find("loading").SetActive(false);
+				nodat.gameObject.SetActive(true);
 			} else {
 				var keyList = new List<string>( spriteDict.Keys );
 				all=hs_post.text;

@@ -82,6 +82,8 @@ public class performance : MonoBehaviour {
 		if (hs_post.error != null) 
 		{
 			print ("There was an error " + hs_post.error);
+			GameObject.Find ("loading").SetActive (false);
+			nodat.gameObject.SetActive (true);
 		} else {
 			List<String> keyList= new List<string>(spriteDict.Keys);
 			all = hs_post.text; //text of your website
