@@ -22,9 +22,10 @@ public abstract class AppTest
 
     static AppTest()
     {
-        server = "http://127.0.0.1:" + FreePort();
+        int port = FreePort();
+        Server.Start(port, Path.Combine(AppContext.BaseDirectory, "data.json"));
+        server = "http://127.0.0.1:" + port;
         closed = "http://127.0.0.1:" + FreePort();
-        Server.Start(new Uri(server).Port, Path.Combine(AppContext.BaseDirectory, "data.json"));
         Environment.SetEnvironmentVariable("WWW_SERVER", server);
     }
 
@@ -75,7 +76,14 @@ public abstract class AppTest
     protected string SignUp()
     {
         Start();
-        return Do("call signup", "type email " + Guid.NewGuid().ToString("N") + "@test.example", "type password pw",
+        Do("call signup");
+        return SendForm();
+    }
+
+    /// <summary>Fills sign-up's form with a new email and sends it; returns what that printed.</summary>
+    protected string SendForm()
+    {
+        return Do("type email " + Guid.NewGuid().ToString("N") + "@test.example", "type password pw",
             "type confirm pw", "type fname Ann", "type lname Lee", "type phone 555", "type code 1", "call sup");
     }
 

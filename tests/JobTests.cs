@@ -49,8 +49,7 @@ public class JobTests : AppTest
         Offline(true);
         Do("call signup");
         Offline(false);
-        Do("type email " + Guid.NewGuid().ToString("N") + "@test.example", "type password pw", "type confirm pw",
-            "type fname Ann", "type lname Lee", "type phone 555", "type code 1", "call sup");
+        SendForm();
         Assert.StartsWith("scene daily", Do("show"));
     }
 
