@@ -153,13 +153,9 @@ public static string[] splitString1;
         if (imageURLWWW.texture != null)
         {
 
-            Sprite sprite1 = new Sprite();
-
             // This cuts a fixed 320×50 region from the bottom-left corner, so the downloaded
             // texture must be at least that size.
-            sprite1 = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 320, 50), new Vector2(0, 0));
-
-            i.sprite = sprite1;
+            i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 320, 50), new Vector2(0, 0));
         }
 
 

@@ -98,9 +98,7 @@ public class brokers : MonoBehaviour {
 		    yield return imageURLWWW;
 			Debug.Log (imageURLWWW.text);
 		    if (imageURLWWW.texture != null) { 
-		    Sprite sprite1 = new UnityEngine.Sprite();      
-		    sprite1 = Sprite.Create(imageURLWWW.texture,new Rect(0,0,160,54), Vector2.zero);       
-		    i.sprite = sprite1; 
+		    i.sprite = Sprite.Create(imageURLWWW.texture,new Rect(0,0,160,54), Vector2.zero);       
 		    } 
 		    
 		    yield return null; 

@@ -263,9 +263,7 @@ img.transform.position = pos;
 		    yield return imageURLWWW;
 			Debug.Log (imageURLWWW.text);
 		    if (imageURLWWW.texture != null) { 
-		    Sprite sprite1 = new UnityEngine.Sprite();      
-		    sprite1 = Sprite.Create(imageURLWWW.texture,new Rect(0,0,320,50), Vector2.zero);       
-		    i.sprite = sprite1; 
+		    i.sprite = Sprite.Create(imageURLWWW.texture,new Rect(0,0,320,50), Vector2.zero);       
 		    } 
 		    
 		    yield return null; 

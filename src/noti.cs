@@ -23,11 +23,7 @@ public class noti : MonoBehaviour {
 
 		} else {
 			
-			string all1 = hs_post.text;
-			
-
-			
-			string[] splitString1 = all1.Split (">" [0]);
+			string[] splitString1 = hs_post.text.Split (">" [0]);
 			
 			if (PlayerPrefs.GetInt("mn",0) < Convert.ToInt32(splitString1[0].ToString()))
 			{

@@ -55,10 +55,7 @@ namespace LORMETRO.Widgets.Table
 		IEnumerator getdailyall()
 		{
 			
-			string URL = "www.forexsignals.example/login/currencydaily.php";
-
-			
-			string post_url =  URL;
+			string post_url = "www.forexsignals.example/login/currencydaily.php";
 			
 			WWW hs_post = new WWW("http://" + post_url );
 			yield return hs_post; // Wait until the download is done

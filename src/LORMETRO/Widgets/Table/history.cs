@@ -77,9 +77,7 @@ public class history : MonoBehaviour {
 		table.startRenderEngine ();
 	}
 		private IEnumerator getdailyall(){
-			string URL;
-			URL="www.signalsdesk.example/login/currencyhistory.php?date="+date.selectedDate.ToString ("yyyy-M-d");
-			string post_url = URL;
+			string post_url = "www.signalsdesk.example/login/currencyhistory.php?date="+date.selectedDate.ToString ("yyyy-M-d");
 			WWW hs_post = new WWW ("http://"+post_url);
 			yield return hs_post;
 			if (hs_post.error != null) {
@@ -87,7 +85,6 @@ public class history : MonoBehaviour {
 				GameObject.Find("loading").SetActive(false);
 				nodat.gameObject.SetActive(true);
 			} else {
-				var keyList = new List<string>( spriteDict.Keys );
 				all=hs_post.text;
 				// Fields arrive "&"-separated in groups of six: Currency, Side, Entry, TP, SL,
 				// Result.
@@ -119,7 +116,7 @@ public class history : MonoBehaviour {
 						if(arrowcount==6 ){
 							arrowcount=0;
 							if(double.TryParse(splitString[i].ToString (),out result)){
-								sum+= Convert.ToDouble(splitString[i].ToString ());
+								sum+= result;
 							}
 						}
 					}
@@ -254,10 +251,8 @@ public class history : MonoBehaviour {
 		yield return imageURLWWW; 
 		Debug.Log (imageURLWWW.text);
 		if (imageURLWWW.texture != null){
-			Sprite sprite1 = new Sprite(); 
 			// Takes the 320x50 region at the texture's lower-left corner, pivoted at that corner.
-			sprite1 = Sprite.Create(imageURLWWW.texture, new Rect(0,0,320,50), new Vector2(0, 0)); 
-			i.sprite =sprite1 ;
+			i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0,0,320,50), new Vector2(0, 0)); 
 		}
 		yield return null;
 

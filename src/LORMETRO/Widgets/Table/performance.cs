@@ -72,8 +72,7 @@ public class performance : MonoBehaviour {
 		table.startRenderEngine();
 	}
 	IEnumerator getdailyall(){
-		string URL = "www.signals.example/login/currencyhistory.php?date=" + date.selectedDate.ToString ("yyyy-M-d");
-		string post_url = URL;
+		string post_url = "www.signals.example/login/currencyhistory.php?date=" + date.selectedDate.ToString ("yyyy-M-d");
 
 		// Post the URL to the site and create a download object to get the result.
 		WWW hs_post = new WWW("http://" + post_url);
@@ -85,7 +84,6 @@ public class performance : MonoBehaviour {
 			GameObject.Find ("loading").SetActive (false);
 			nodat.gameObject.SetActive (true);
 		} else {
-			List<String> keyList= new List<string>(spriteDict.Keys);
 			all = hs_post.text; //text of your website
 
 			splitString = all.Split (new string[]{ "&" }, StringSplitOptions.None);
@@ -111,7 +109,7 @@ public class performance : MonoBehaviour {
 					if (arrowcount == 6) {
 						arrowcount = 0;
 						if (Double.TryParse (splitString [i].ToString (), out result)) {
-							sum += Convert.ToDouble (splitString [i].ToString ());
+							sum += result;
 						}
 					}
 
@@ -236,10 +234,7 @@ public class performance : MonoBehaviour {
 		Debug.Log (imageURLWWW.text);
 		if (imageURLWWW.texture != null)
 		{
-			Sprite sprite1 = new Sprite();
-			sprite1 = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 320, 50), Vector2.zero);
-
-			i.sprite = sprite1;
+			i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 320, 50), Vector2.zero);
 		}
 		yield return null;
 	}

@@ -39,7 +39,6 @@ namespace LORMETRO.Widgets.Table{
 			StartCoroutine (getdailyall ());	
 			table = GetComponent<Table> ();
 			table.reset ();     // Optional but you should always do this
-			var keyList = new List<string>( spriteDict.Keys );
 			table.addTextColumn ("News");
 
 			table.initialize (onTableSelectedWithCol,spriteDict);
@@ -99,24 +98,19 @@ namespace LORMETRO.Widgets.Table{
 			print("You Clicked: " + datum.extraText.value.ToString() + " Column: " + debugString);
 		}
 		private IEnumerator getdailyall(){
-			string URL;
-			URL="www.signalsdesk.example/login/instructionm.php";
-			string post_url = URL;
+			string post_url = "www.signalsdesk.example/login/instructionm.php";
 			WWW hs_post = new WWW ("http://"+post_url);
 			yield return hs_post;
 			if (hs_post.error != null) {
 				print ("There was an error " + hs_post.error);
 			} else {
-				var keyList = new List<string>( spriteDict.Keys );
 				all=hs_post.text;
 				// Items are ">"-separated, one News cell per row.
 				splitString=all.Split(new string[] { ">" }, StringSplitOptions.None);
 				Debug.Log(all);
 				int rc = 0;
 				var d = Datum.Body (rc.ToString ());
-				int arrowcount=0;
 				for (int i=0; i<splitString.Length; i++) {
-					arrowcount++;
 					// i % 1 is always 0, so every piece after the first starts a new row.
 					if (i % 1 == 0 && i > 0) {
 						table.data.Add (d);
@@ -156,9 +150,7 @@ namespace LORMETRO.Widgets.Table{
 			yield return imageURLWWW; 
 			Debug.Log (imageURLWWW.text);
 			if (imageURLWWW.texture != null){
-				Sprite sprite1 = new Sprite(); 
-				sprite1 = Sprite.Create(imageURLWWW.texture, new Rect(0,0,320,50), new Vector2(0, 0)); 
-				i.sprite =sprite1 ;
+				i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0,0,320,50), new Vector2(0, 0)); 
 			}
 			yield return null;
 
