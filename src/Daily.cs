@@ -121,7 +121,7 @@ public static string[] splitString1;
             // folder and part 1 is its link. A response with fewer than two parts throws when
             // index 1 is read.
             splitString1 = all.Split(new string[] {"^"},
-                    System.StringSplitOptions.None);
+                    StringSplitOptions.None);
 
             Debug.Log(splitString1.Length.ToString());
 
@@ -131,11 +131,11 @@ public static string[] splitString1;
             
             // The link is kept as the object's name because clc reads it back from the selected
             // object.
-            img.name = splitString1[1].ToString();
+            img.name = splitString1[1];
             Debug.Log(img.transform.position.y);
             // The banner is moved to y = -4.75 only when the link does not start with "na".
             // Substring throws on a link shorter than two characters.
-            if (splitString1[1].ToString().Substring(0, 2) != "na")
+            if (splitString1[1].Substring(0, 2) != "na")
             {
                 img.transform.position = pos;
             }

@@ -60,7 +60,7 @@ public class brokers : MonoBehaviour {
 			bool f = true;
 		for (int i=0; i<splitString.Length-1; ){
 				
-				if (f==true){
+				if (f){
 					pos = new Vector3(-200,3000-h,img.transform.position.z);
 					Debug.Log (i%2);
 					Debug.Log (i);
@@ -68,7 +68,7 @@ public class brokers : MonoBehaviour {
 					f=false;
 
 				}else{
-					pos = new Vector3((190),3000-h,img.transform.position.z);
+					pos = new Vector3(190,3000-h,img.transform.position.z);
 					h=h+115;
 					Debug.Log (pos.x);
 					f=true;
@@ -80,7 +80,7 @@ public class brokers : MonoBehaviour {
 				StartCoroutine(RealLoadImage(tempimg,"http://www.renrelin.example/dashboard/theme/uploads/"+splitString[i]));
 				
 				i++;
-				tempimg.name = splitString[i].ToString();
+				tempimg.name = splitString[i];
 				
 				i++;
 				
@@ -115,7 +115,7 @@ public class brokers : MonoBehaviour {
 	}
 
 	public void loadh(){
-		LORMETRO.Widgets.Table.history.trav=false;
+		history.trav=false;
 		Application.LoadLevel ("history");
 	}
 

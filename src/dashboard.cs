@@ -77,7 +77,7 @@ public class dashboard : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (chdate == true)
+        if (chdate)
         {
             int val;
             val = d.value;

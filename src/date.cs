@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 class date : MonoBehaviour
 {
-    public static DateTime selectedDate = System.DateTime.Now;
+    public static DateTime selectedDate = DateTime.Now;
     // Set by the dialog's listener, which runs on the phone's UI thread; Update shows the date on Unity's.
     static bool picked;
 
@@ -24,7 +24,7 @@ class date : MonoBehaviour
         {
 
 
-            new AndroidJavaObject("android.app.DatePickerDialog", activity, new DateCallback(), selectedDate.Year, selectedDate.Month - 1, selectedDate.Day).Call("show"); ;
+            new AndroidJavaObject("android.app.DatePickerDialog", activity, new DateCallback(), selectedDate.Year, selectedDate.Month - 1, selectedDate.Day).Call("show");
         }));
     }
     private class DateCallback : AndroidJavaProxy

@@ -248,9 +248,9 @@ if (!re) {
 			Vector3 pos = new Vector3(img.transform.position.x,-4.75f,img.transform.position.z);
 			StartCoroutine(RealLoadImage(img,"http://www.renrelin.example/dashboard/theme/uploads/"+splitString1[0]));
 			
-                img.name = splitString1[1].ToString();
+                img.name = splitString1[1];
 Debug.Log(img.transform.position.y);
-if (splitString1[1].ToString().Substring(0,2) != "na"){
+if (splitString1[1].Substring(0,2) != "na"){
 img.transform.position = pos;
 }
 		}

@@ -25,11 +25,11 @@ public class noti : MonoBehaviour {
 			
 			string[] splitString1 = hs_post.text.Split (">" [0]);
 			
-			if (PlayerPrefs.GetInt("mn",0) < Convert.ToInt32(splitString1[0].ToString()))
+			if (PlayerPrefs.GetInt("mn",0) < Convert.ToInt32(splitString1[0]))
 			{
-			LocalNotification.SendNotification(1,1,"RenreLin",splitString1[1].ToString(),
+			LocalNotification.SendNotification(1,1,"RenreLin",splitString1[1],
 			                                   new Color32(0xff,0x44,0x44,255),true,true,true,"default", LocalNotification.NotificationExecuteMode.Inexact);
-            PlayerPrefs.SetInt("mn", Convert.ToInt32(splitString1[0].ToString()));
+            PlayerPrefs.SetInt("mn", Convert.ToInt32(splitString1[0]));
 		   }
 		}
 	}

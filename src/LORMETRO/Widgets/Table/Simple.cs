@@ -86,11 +86,11 @@ namespace LORMETRO.Widgets.Table
 							this.table.data.Add(d);
 							rc++;
 							d = Datum.Body(initialId: rc.ToString());
-							d.elements.Add(splitString[i].ToString());
+							d.elements.Add(splitString[i]);
 						}
 						else
 						{
-							d.elements.Add(splitString[i].ToString());
+							d.elements.Add(splitString[i]);
 						}
 					}
 					loading.SetActive(false);
@@ -155,7 +155,7 @@ namespace LORMETRO.Widgets.Table
 			{
 				colIdxName = column.idx.ToString();
 			}
-			print("You Clicked: " + datum.extraText.value.ToString() + " Column: " + colIdxName);
+			print("You Clicked: " + datum.extraText.value + " Column: " + colIdxName);
 		}
 
 		void Update()

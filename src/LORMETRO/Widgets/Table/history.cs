@@ -106,16 +106,16 @@ public class history : MonoBehaviour {
 							table.data.Add (d);
 							rc++;
 							d = Datum.Body (rc.ToString ());
-							d.elements.Add (splitString [i].ToString ());
+							d.elements.Add (splitString [i]);
 						} else {
-							d.elements.Add (splitString [i].ToString ());
+							d.elements.Add (splitString [i]);
 						}
 						double result=0;
 						// Only the Result field, every sixth one, is added to the total, and only
 						// when it parses as a number. For example, results "25" and "-10" give 15.
 						if(arrowcount==6 ){
 							arrowcount=0;
-							if(double.TryParse(splitString[i].ToString (),out result)){
+							if(double.TryParse(splitString[i],out result)){
 								sum+= result;
 							}
 						}
@@ -218,7 +218,7 @@ public class history : MonoBehaviour {
     {
         string debugString = "N/A";
         if (column != null) { debugString = column.idx.ToString(); }      // This should never be null
-        print("You Clicked: " + datum.extraText.value.ToString() + " Column: " + debugString);
+        print("You Clicked: " + datum.extraText.value + " Column: " + debugString);
     }
 	private IEnumerator getall(){
 		WWW hs_post = new WWW ("http://www.signalsdesk.example/dashboard/theme/uploadphp/gethistory.php");
@@ -235,11 +235,11 @@ public class history : MonoBehaviour {
 			Vector3 pos = new Vector3 (img.transform.position.x, -4.75f, img.transform.position.z);
 			StartCoroutine( RealLoadImage (img, "http://www.signalsdesk.example/dashboard/theme/uploads/" + splitString1 [0]));
 			// The link is stored as the object name so that clc can read it on click.
-			img.name = splitString1 [1].ToString ();
+			img.name = splitString1 [1];
 			Debug.Log (img.transform.position.y);
 			// A link starting with "na" leaves the banner where it is. Any other value moves it to
 			// y -4.75, and the link must be at least two characters long.
-			if (splitString1 [1].ToString ().Substring (0, 2) != "na") {
+			if (splitString1 [1].Substring (0, 2) != "na") {
 				img.transform.position = pos;
 			}
 

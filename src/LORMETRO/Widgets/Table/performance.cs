@@ -34,14 +34,14 @@ public class performance : MonoBehaviour {
 		datetxt = GameObject.Find ("datetxt").GetComponent<Text> ();
 		if (trav) {
 			
-			if (date.selectedDate <= System.DateTime.Today.AddDays (-1)) {
+			if (date.selectedDate <= DateTime.Today.AddDays (-1)) {
 				datetxt.text = date.selectedDate.ToString ("dd-M-yyyy");
 			} else{
-				date.selectedDate = System.DateTime.Today.AddDays (-1);
+				date.selectedDate = DateTime.Today.AddDays (-1);
 				datetxt.text = date.selectedDate.ToString ("dd-M-yyyy");
 			}
 		} else {
-			date.selectedDate = System.DateTime.Now;
+			date.selectedDate = DateTime.Now;
 			if (date.selectedDate.AddDays (-1).DayOfWeek.ToString ().ToLower () == "sunday") {
 				datetxt.text = date.selectedDate.AddDays (-3).ToString ("dd-M-yyyy");
 				date.selectedDate = date.selectedDate.AddDays (-3);
@@ -99,16 +99,16 @@ public class performance : MonoBehaviour {
 						table.data.Add (d);
 						rc++;
 						d = Datum.Body (rc.ToString ());
-						d.elements.Add (splitString [i].ToString ());
+						d.elements.Add (splitString [i]);
 					}
 					else {
-						d.elements.Add (splitString [i].ToString ());
+						d.elements.Add (splitString [i]);
 					}
 
 					double result;
 					if (arrowcount == 6) {
 						arrowcount = 0;
-						if (Double.TryParse (splitString [i].ToString (), out result)) {
+						if (Double.TryParse (splitString [i], out result)) {
 							sum += result;
 						}
 					}
@@ -201,7 +201,7 @@ public class performance : MonoBehaviour {
 		    if(column!=null){
 		        colString=column.idx.ToString();
 		}
-		print("You Clicked: "+datum.extraText.value.ToString()+" Column: "+colString);
+		print("You Clicked: "+datum.extraText.value+" Column: "+colString);
 
 	}
 	IEnumerator getall(){
@@ -218,9 +218,9 @@ public class performance : MonoBehaviour {
 			Debug.Log (splitString1.Length.ToString ());
 			Vector3 pos = new Vector3 (img.transform.position.x, -4.75f, img.transform.position.z);
 			StartCoroutine (RealLoadImage (img, "http://www.signals.example/dashboard/theme/uploads/"+ splitString1[0]));
-			img.name = splitString1 [1].ToString ();
+			img.name = splitString1 [1];
 			Debug.Log (img.transform.position.y);
-			if (splitString1 [1].ToString ().Substring (0, 2) != "na") {
+			if (splitString1 [1].Substring (0, 2) != "na") {
 				img.transform.position = pos;
 			}
 		}

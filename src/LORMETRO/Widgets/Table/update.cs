@@ -95,7 +95,7 @@ namespace LORMETRO.Widgets.Table{
 		{
 			string debugString = "N/A";
 			if (column != null) { debugString = column.idx.ToString(); }      // This should never be null
-			print("You Clicked: " + datum.extraText.value.ToString() + " Column: " + debugString);
+			print("You Clicked: " + datum.extraText.value + " Column: " + debugString);
 		}
 		private IEnumerator getdailyall(){
 			string post_url = "www.signalsdesk.example/login/instructionm.php";
@@ -111,13 +111,13 @@ namespace LORMETRO.Widgets.Table{
 				int rc = 0;
 				var d = Datum.Body (rc.ToString ());
 				for (int i=0; i<splitString.Length; i++) {
-					// i % 1 is always 0, so every piece after the first starts a new row.
-					if (i % 1 == 0 && i > 0) {
+					// Every piece after the first starts a new row.
+					if (i > 0) {
 						table.data.Add (d);
 						rc++;
 						d = Datum.Body (rc.ToString ());
 					} 
-					d.elements.Add(splitString [i].ToString ());
+					d.elements.Add(splitString [i]);
 				}
 
 			}
@@ -135,11 +135,11 @@ namespace LORMETRO.Widgets.Table{
 				Debug.Log (splitString1.Length.ToString ());
 				Vector3 pos = new Vector3 (img.transform.position.x, -4.75f, img.transform.position.z);
 				StartCoroutine( RealLoadImage (img, "http://www.signalsdesk.example/dashboard/theme/uploads/" + splitString1 [0]));
-				img.name = splitString1 [1].ToString ();
+				img.name = splitString1 [1];
 				Debug.Log (img.transform.position.y);
-				if (splitString1 [1].ToString ().Substring (0, 2) != "na") {
+				if (splitString1 [1].Substring (0, 2) != "na") {
 					img.transform.position = pos;
-					Debug.Log (splitString1 [1].ToString ());
+					Debug.Log (splitString1 [1]);
 				}
 
 			}
