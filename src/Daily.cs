@@ -155,7 +155,7 @@ public static string[] splitString1;
 
             // This cuts a fixed 320×50 region from the bottom-left corner, so the downloaded
             // texture must be at least that size.
-            i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 320, 50), new Vector2(0, 0));
+            i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 320, 50), Vector2.zero);
         }
 
 

@@ -252,7 +252,7 @@ public class history : MonoBehaviour {
 		Debug.Log (imageURLWWW.text);
 		if (imageURLWWW.texture != null){
 			// Takes the 320x50 region at the texture's lower-left corner, pivoted at that corner.
-			i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0,0,320,50), new Vector2(0, 0)); 
+			i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0,0,320,50), Vector2.zero); 
 		}
 		yield return null;
 

@@ -150,7 +150,7 @@ namespace LORMETRO.Widgets.Table{
 			yield return imageURLWWW; 
 			Debug.Log (imageURLWWW.text);
 			if (imageURLWWW.texture != null){
-				i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0,0,320,50), new Vector2(0, 0)); 
+				i.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0,0,320,50), Vector2.zero); 
 			}
 			yield return null;
 
