@@ -12,8 +12,8 @@ private Table table;
 Image img;
 public static string[] splitString1;
 
-        string loginURL = "www.renrelin.example/dashboard/theme/uploadphp/getstrategy.php";
-         string URL = "192.168.0.102/renrelin/login/currencydaily.php";
+        string bannerURL = "www.renrelin.example/dashboard/theme/uploadphp/getstrategy.php";
+         string dailyURL = "192.168.0.102/renrelin/login/currencydaily.php";
         string  weeklyURL = "192.168.0.102/renrelin/login/currencyweekly.php";
         public Text data;
         public Text dataw;
@@ -41,7 +41,7 @@ public static string[] splitString1;
     {
           // The "yyyy-M-d" format writes month and day without leading zeros, so month 3, day 5
           // becomes "-3-5".
-          string post_url = URL + "?curr=" + currency + "&date=" + date.selectedDate.ToString("yyyy-M-d");
+          string post_url = dailyURL + "?curr=" + currency + "&date=" + date.selectedDate.ToString("yyyy-M-d");
         WWW hs_post = new WWW("http://" + post_url);
         yield return hs_post;
 
@@ -104,7 +104,7 @@ public static string[] splitString1;
     }
     IEnumerator getall()
     {
-        WWW hs_post = new WWW("http://" + loginURL);
+        WWW hs_post = new WWW("http://" + bannerURL);
         yield return hs_post;
 
         Debug.Log(hs_post.text);

@@ -9,7 +9,7 @@ public class dashboard : MonoBehaviour {
     public Sprite arrowup, arrowdown;
     private Button datebtn;
     private Text datetxt;
-	private string loginURL = "192.168.43.154/renrelin/login/currency.php"; 
+	private string dailyURL = "192.168.43.154/renrelin/login/currency.php"; 
 	private string weeklyURL = "192.168.43.154/renrelin/login/currencyweekly.php"; 
 	
 	
@@ -30,7 +30,7 @@ public class dashboard : MonoBehaviour {
 	}
 	
 	IEnumerator getdaily(string currency){
-		string post_url = loginURL + "?curr="+currency+"&date=" + date.selectedDate.ToString("yyyy-M-d");
+		string post_url = dailyURL + "?curr="+currency+"&date=" + date.selectedDate.ToString("yyyy-M-d");
 
 		WWW hs_post = new WWW ("http://" + post_url);
 		yield return hs_post;

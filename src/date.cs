@@ -37,8 +37,8 @@ class date : MonoBehaviour
             picked = true;
             LORMETRO.Widgets.Table.history.trav = true;
             LORMETRO.Widgets.Table.performance.trav = true;
-            LORMETRO.Widgets.Table.history.d = true;
-           LORMETRO.Widgets.Table.performance.d = true;
+            LORMETRO.Widgets.Table.history.reload = true;
+           LORMETRO.Widgets.Table.performance.reload = true;
             Daily.chdate = true; }
       
     }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 public class noti : MonoBehaviour {
-	private string loginURL = "192.168.0.103/renrelin/login/notification.php"; 
+	private string notificationURL = "192.168.0.103/renrelin/login/notification.php"; 
 	public static string notification;
 	float counter = 10.0f;
 	// Use this for initialization
@@ -15,7 +15,7 @@ public class noti : MonoBehaviour {
 	}
 	
 	IEnumerator getnot(int max){
-		string post_url = loginURL + "?max="+ max;
+		string post_url = notificationURL + "?max="+ max;
 		
 		WWW hs_post = new WWW ("http://" + post_url);
 		yield return hs_post;

@@ -27,7 +27,7 @@ public class history : MonoBehaviour {
 	private Image img;
 	private Dictionary<string,Sprite> spriteDict;
 	public static string[] splitString;
-	public static bool d;
+	public static bool reload;
 	public static string[] splitString1;
 	public static string all = string.Empty;
 
@@ -39,7 +39,7 @@ public class history : MonoBehaviour {
 		spriteDict=new Dictionary<string,Sprite>{
 			{"1",arrowup},{"2",arrowdown},{"3",arrowdown2}
 		};
-		d=false;
+		reload=false;
 		datebtn=GameObject.Find("datebtn").GetComponent<Button> ();
 		datetxt = GameObject.Find ("datetxt").GetComponent<Text> ();
 		StartCoroutine (getall ());
@@ -91,16 +91,14 @@ public class history : MonoBehaviour {
 				splitString=all.Split(new string[] { "&" }, StringSplitOptions.None);
 				Debug.Log(all);
 				double sum=0;
-				int arrowcount=0;
+				int fieldcount=0;
 				// A response with no "&", an empty one included, is treated as no data for the
 				// day.
 				if (splitString.Length > 1) {
 					int rc = 0;
-					// This local d hides the static reload flag d, which this method leaves
-					// untouched.
 					var d = Datum.Body (rc.ToString ());
 					for (int i=0; i<splitString.Length; i++) {
-						arrowcount++;
+						fieldcount++;
 						// Every sixth field after the first begins a new row.
 						if (i % 6 == 0 && i > 0) {
 							table.data.Add (d);
@@ -113,8 +111,8 @@ public class history : MonoBehaviour {
 						double result=0;
 						// Only the Result field, every sixth one, is added to the total, and only
 						// when it parses as a number. For example, results "25" and "-10" give 15.
-						if(arrowcount==6 ){
-							arrowcount=0;
+						if(fieldcount==6 ){
+							fieldcount=0;
 							if(double.TryParse(splitString[i],out result)){
 								sum+= result;
 							}
@@ -147,11 +145,11 @@ public class history : MonoBehaviour {
 			PlayerPrefs.Save();
 			Application.Quit();
 		}
-		// d is static and survives the reload, so it must be cleared here or the scene would
+		// reload is static and survives the scene load, so it must be cleared here or the scene would
 		// reload every frame.
-		if (d) {
+		if (reload) {
 			Application.LoadLevel("history");
-			d=false;
+			reload=false;
 		
 		}
 		}	
@@ -163,11 +161,11 @@ public class history : MonoBehaviour {
 		if (date.selectedDate.AddDays (-1).DayOfWeek.ToString ().ToLower () == "sunday") {
 			date.selectedDate = date.selectedDate.AddDays (-3);
 			GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
-			d = true;
+			reload = true;
 		} else {
 			date.selectedDate = date.selectedDate.AddDays (-1);
 			GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
-			d = true;
+			reload = true;
 		}
 	}
 	public void tomm(){
@@ -188,11 +186,11 @@ public class history : MonoBehaviour {
 			if (date.selectedDate.AddDays (1).DayOfWeek.ToString ().ToLower () == "saturday") {
 				date.selectedDate = date.selectedDate.AddDays (3);
 				GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
-				d = true;
+				reload = true;
 			} else {
 				date.selectedDate = date.selectedDate.AddDays (1);
 				GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
-				d = true;
+				reload = true;
 			}
 		} 
 	}

@@ -29,7 +29,7 @@ public class performance : MonoBehaviour {
 		spriteDict.Add("1", arrowup);
 		spriteDict.Add("2", arrowdown);
 		spriteDict.Add("3", arrowdown2);
-		d = false;
+		reload = false;
 	    datebtn = GameObject.Find ("datebtn").GetComponent<Button> ();
 		datetxt = GameObject.Find ("datetxt").GetComponent<Text> ();
 		if (trav) {
@@ -89,12 +89,12 @@ public class performance : MonoBehaviour {
 			splitString = all.Split (new string[]{ "&" }, StringSplitOptions.None);
 			Debug.Log(all);
 			double sum = 0;
-			int arrowcount = 0;
+			int fieldcount = 0;
 			if (splitString.Length > 1) {
 				int rc = 0;
 				Datum d = Datum.Body ("0");
 				for (var i = 0; i < splitString.Length; i++) {
-					arrowcount++;
+					fieldcount++;
 					if (i % 6 == 0 && i > 0) {
 						table.data.Add (d);
 						rc++;
@@ -106,8 +106,8 @@ public class performance : MonoBehaviour {
 					}
 
 					double result;
-					if (arrowcount == 6) {
-						arrowcount = 0;
+					if (fieldcount == 6) {
+						fieldcount = 0;
 						if (Double.TryParse (splitString [i], out result)) {
 							sum += result;
 						}
@@ -133,15 +133,15 @@ public class performance : MonoBehaviour {
 			}
 		}
 	}
-	public static bool d;
+	public static bool reload;
 	void Update () {
 		// Back Button
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			Application.LoadLevel ("login");
 		}
-		if (d) {
+		if (reload) {
 			Application.LoadLevel ("per");
-			d = false;
+			reload = false;
 		}
 	}
 	public static string[] splitString;
@@ -151,12 +151,12 @@ public class performance : MonoBehaviour {
 			date.selectedDate = date.selectedDate.AddDays (-3);
 			GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
 
-			d = true;
+			reload = true;
 		} else {
 			date.selectedDate = date.selectedDate.AddDays (-1);
 			GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
 
-			d = true;
+			reload = true;
 		} 
 	}
 
@@ -175,12 +175,12 @@ public class performance : MonoBehaviour {
 				date.selectedDate = date.selectedDate.AddDays (3);
 				GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
 
-				d = true;
+				reload = true;
 			} else {
 				date.selectedDate = date.selectedDate.AddDays (1);
 				GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
 
-				d = true;
+				reload = true;
 			}
 		}
 	}
