@@ -47,10 +47,10 @@ public class history : MonoBehaviour {
 		// Sunday goes back 2 to Friday, and any other day goes back 1.
 		if (!trav) {
 			date.selectedDate = DateTime.Now;
-			if(date.selectedDate.AddDays(-1).DayOfWeek.ToString().ToLower()=="sunday"){
+			if(date.selectedDate.AddDays(-1).DayOfWeek == DayOfWeek.Sunday){
 				datetxt.text = date.selectedDate.AddDays(-3).ToString("dd-M-yyyy");
 				date.selectedDate=date.selectedDate.AddDays(-3);		
-			}else if(date.selectedDate.AddDays(-1).DayOfWeek.ToString().ToLower()=="saturday"){
+			}else if(date.selectedDate.AddDays(-1).DayOfWeek == DayOfWeek.Saturday){
 				datetxt.text = date.selectedDate.AddDays(-2).ToString("dd-M-yyyy");
 				date.selectedDate=date.selectedDate.AddDays(-2);
 				Debug.Log(date.selectedDate.AddDays(-1).DayOfWeek.ToString().ToLower());
@@ -158,7 +158,7 @@ public class history : MonoBehaviour {
 		trav = true;
 		// Assumes selectedDate is a weekday. Only Sunday needs skipping, so Monday goes back 3
 		// days to Friday.
-		if (date.selectedDate.AddDays (-1).DayOfWeek.ToString ().ToLower () == "sunday") {
+		if (date.selectedDate.AddDays (-1).DayOfWeek == DayOfWeek.Sunday) {
 			date.selectedDate = date.selectedDate.AddDays (-3);
 			GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
 			reload = true;
@@ -172,7 +172,7 @@ public class history : MonoBehaviour {
 		trav = true;
 		DateTime checkd;
 		// The candidate day skips the weekend, so Friday plus 3 gives Monday.
-		if (date.selectedDate.AddDays (1).DayOfWeek.ToString ().ToLower () == "saturday" || date.selectedDate.AddDays (1).DayOfWeek.ToString ().ToLower () == "sunday") {
+		if (date.selectedDate.AddDays (1).DayOfWeek == DayOfWeek.Saturday || date.selectedDate.AddDays (1).DayOfWeek == DayOfWeek.Sunday) {
 			checkd=date.selectedDate.AddDays (3);	
 		}else {
 			checkd=date.selectedDate.AddDays (1);
@@ -183,7 +183,7 @@ public class history : MonoBehaviour {
 		// Refuses to step past today.
 		if (checkd <= DateTime.Today) {
 			// From a weekday, the next day is a weekend day only when it is Saturday.
-			if (date.selectedDate.AddDays (1).DayOfWeek.ToString ().ToLower () == "saturday") {
+			if (date.selectedDate.AddDays (1).DayOfWeek == DayOfWeek.Saturday) {
 				date.selectedDate = date.selectedDate.AddDays (3);
 				GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
 				reload = true;

@@ -42,10 +42,10 @@ public class performance : MonoBehaviour {
 			}
 		} else {
 			date.selectedDate = DateTime.Now;
-			if (date.selectedDate.AddDays (-1).DayOfWeek.ToString ().ToLower () == "sunday") {
+			if (date.selectedDate.AddDays (-1).DayOfWeek == DayOfWeek.Sunday) {
 				datetxt.text = date.selectedDate.AddDays (-3).ToString ("dd-M-yyyy");
 				date.selectedDate = date.selectedDate.AddDays (-3);
-			} else if (date.selectedDate.AddDays (-1).DayOfWeek.ToString ().ToLower () == "saturday") {
+			} else if (date.selectedDate.AddDays (-1).DayOfWeek == DayOfWeek.Saturday) {
 				datetxt.text = date.selectedDate.AddDays (-2).ToString ("dd-M-yyyy");
 				date.selectedDate = date.selectedDate.AddDays (-2);
 				Debug.Log(date.selectedDate.AddDays (-1).DayOfWeek.ToString ().ToLower ());
@@ -147,7 +147,7 @@ public class performance : MonoBehaviour {
 	public static string[] splitString;
 	public void yest(){
 		trav = true;
-		if (date.selectedDate.AddDays (-1).DayOfWeek.ToString ().ToLower () == "sunday") {
+		if (date.selectedDate.AddDays (-1).DayOfWeek == DayOfWeek.Sunday) {
 			date.selectedDate = date.selectedDate.AddDays (-3);
 			GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
 
@@ -163,7 +163,7 @@ public class performance : MonoBehaviour {
 	public void tomm(){
 		trav = true;
 		DateTime c;
-		if (date.selectedDate.AddDays (1).DayOfWeek.ToString ().ToLower () == "saturday"||date.selectedDate.AddDays (1).DayOfWeek.ToString ().ToLower () == "sunday") {
+		if (date.selectedDate.AddDays (1).DayOfWeek == DayOfWeek.Saturday||date.selectedDate.AddDays (1).DayOfWeek == DayOfWeek.Sunday) {
 			c = date.selectedDate.AddDays (3);
 		} else {
 			c = date.selectedDate.AddDays (1);
@@ -171,7 +171,7 @@ public class performance : MonoBehaviour {
 		Debug.Log (c);
 		Debug.Log (DateTime.Today);
 		if (c < DateTime.Today) {
-			if (date.selectedDate.AddDays (1).DayOfWeek.ToString ().ToLower () == "saturday") {
+			if (date.selectedDate.AddDays (1).DayOfWeek == DayOfWeek.Saturday) {
 				date.selectedDate = date.selectedDate.AddDays (3);
 				GameObject.Find ("datetxt").GetComponent<Text> ().text = date.selectedDate.ToString ("dd-M-yyyy");
 
